@@ -116,9 +116,8 @@ public class LevelManager : MonoBehaviour {
 		}
 
 		statistika = GameObject.Find("HolderTotalBar/TotalBar/TotalBarText").GetComponent<TextMesh>();
-		// The shown total uses CurrentStarsInStage, not the CurrentStarsInStageNEW sum built
-		// above.
-		statistika.text = (StagesParser.SetsInGame[StagesParser.currSetIndex].CurrentStarsInStage)+"/"+(StagesParser.SetsInGame[StagesParser.currSetIndex].TotalStarsInStage);
+		// The shown total is the CurrentStarsInStageNEW sum built above.
+		statistika.text = (StagesParser.SetsInGame[StagesParser.currSetIndex].CurrentStarsInStageNEW)+"/"+(StagesParser.SetsInGame[StagesParser.currSetIndex].TotalStarsInStage);
 
 
 		// World numbers are 1-based in the scene, so set index 0 maps to WorldNumber1.

@@ -11,6 +11,7 @@ public class LifeManager : MonoBehaviour {
 
 	public static int currentLives;
 	public static string LivesTimer = "FULL";
+	public static bool shopOpened = false;
 
 	private int requiredMinutes = 20;  //Set this accordingly
 
@@ -124,11 +125,11 @@ public class LifeManager : MonoBehaviour {
 				Debug.Log("minutes: "+pausedMinutes+", seconds: "+pausedSeconds);
 
 				// For example, a 47 minute pause grants 2 lives, clamped to 10. The remainder of 7
-				// minutes leaves 13 to subtract from the timer.
+				// minutes comes off the timer.
 				int livesToRefeelGotten = pausedMinutes / requiredMinutes;
 				currentLives+=livesToRefeelGotten;
 				currentLives = Mathf.Clamp(currentLives, 0, 10); 
-				pausedMinutes = requiredMinutes - pausedMinutes%requiredMinutes;
+				pausedMinutes = pausedMinutes%requiredMinutes;
 				
 				// Najpre oduzimamo sekunde paraleleno i resetujemo i ako je potrebno povecavamo currlives
 				if(seconds - pausedSeconds >= 0){
@@ -168,5 +169,12 @@ public class LifeManager : MonoBehaviour {
 	}
 	
 	void OnApplicationQuit(){
+	}
+
+	/// <summary>
+	/// Shows or hides the lives bar's "Extension".
+	/// </summary>
+	void ToggleExtension(bool show){
+		transform.Find("Extension").gameObject.SetActive(show);
 	}
 }

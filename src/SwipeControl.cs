@@ -179,7 +179,7 @@ public class SwipeControl : MonoBehaviour {
 			touched = false;
 
 			if(allowInput) {
-				if(Input.GetKeyUp((KeyCode.Escape)) && !LifeManager_new.shopOpened){
+				if(Input.GetKeyUp((KeyCode.Escape)) && !LifeManager.shopOpened){
 					GameObject.Find("LifeManager").transform.parent = null;
 					PlayerPrefs.SetInt("TotalMoney", StagesParser.currentMoney);
 					PlayerPrefs.Save();
@@ -201,7 +201,7 @@ public class SwipeControl : MonoBehaviour {
 					else if(Input.GetMouseButtonDown(0) &&
 					   mouseRect.Contains(tPos)) {
 						mouseStartArea = 1;
-					} else if(Input.GetMouseButtonUp(0) && clickedOnObj != null && clickedOnObj.name.Equals("HolderButtonBack") && mouseStartArea == -5 && !LifeManager_new.shopOpened) {
+					} else if(Input.GetMouseButtonUp(0) && clickedOnObj != null && clickedOnObj.name.Equals("HolderButtonBack") && mouseStartArea == -5 && !LifeManager.shopOpened) {
 						if(PlaySounds.soundOn) {
 							PlaySounds.Play_Button_GoBack();
 						}
@@ -239,7 +239,7 @@ public class SwipeControl : MonoBehaviour {
 							if((tPos - mStartPos).sqrMagnitude < MAGNITUDE_FACTOR) {
 								clickedOnObj = RaycastFunct(Input.mousePosition);
 								// check to see if pressableObj is the clicked object
-                                if (clickedOnObj != null && !LifeManager_new.shopOpened) {
+                                if (clickedOnObj != null && !LifeManager.shopOpened) {
                                     if (clickedOnObj.name.Equals("0") || clickedOnObj.name.Equals("1") || clickedOnObj.name.Equals("2") || clickedOnObj.name.Equals("3") || clickedOnObj.name.Equals("4") || clickedOnObj.name.Equals("5") || clickedOnObj.name.Equals("6") || clickedOnObj.name.Equals("7") || clickedOnObj.name.Equals("8") || clickedOnObj.name.Equals("9")) {
                                         // The first tap on a world that is not in focus only
                                         // centers it; a second tap on the centered world opens it.
@@ -369,11 +369,10 @@ public class SwipeControl : MonoBehaviour {
 
 	//USED TO DETECT OBJECT PRESSED
 	private GameObject RaycastFunct (Vector3 v) {
-		// The third Raycast argument is the distance, so NameToLayer("GUI") limits ray length
-		// rather than filtering layers.
+		// Only objects on the GUI layer are hit, at any distance.
 		Ray ray = GameObject.Find("Main Camera").camera.ScreenPointToRay(v + Vector3.forward * 10);
 		RaycastHit hit;
-		if(Physics.Raycast(ray, out hit, LayerMask.NameToLayer("GUI"))) {
+		if(Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("GUI"))) {
 			return hit.transform.gameObject;
 		}
 		return null;
