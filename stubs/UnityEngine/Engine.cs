@@ -144,18 +144,25 @@ namespace UnityEngine {
 				Call(script, "OnApplicationPause", paused, out _);
 		}
 
+		static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
 		/// <summary>
 		/// Between tests: puts every static field of the stand-in and of the given assemblies back to
-		/// its first value, and empties the saved settings.
+		/// the value it had at the first reset, and empties the saved settings.
 		/// </summary>
 		public static void Reset(params Assembly[] assemblies) {
-			foreach (Type type in assemblies.Append(typeof(Engine).Assembly).SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)) {
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!field.IsLiteral && !field.IsInitOnly)
-						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-				type.TypeInitializer?.Invoke(null, null);
+			foreach (FieldInfo field in assemblies.Append(typeof(Engine).Assembly).SelectMany(a => a.GetTypes())
+				.Where(t => !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly)) {
+				if (!firstValues.ContainsKey(field))
+					firstValues[field] = Copy(field.GetValue(null));
+				field.SetValue(null, Copy(firstValues[field]));
 			}
 			PlayerPrefs.DeleteAll();
 		}
+
+		static object Copy(object value) => value is Array array ? array.Clone()
+			: value is IEnumerable && !(value is string) ? Activator.CreateInstance(value.GetType(), value) : value;
 	}
 }
