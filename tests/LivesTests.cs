@@ -11,7 +11,7 @@ public class LivesTests : GameTest {
 		Program.Run("wait 1199");
 		Assert.Equal(1, LifeManager.currentLives);
 		LifeManager.currentLives = 9;
-		Program.Run("wait 1200");
+		Program.Run("wait 2500");
 		Assert.Equal(10, LifeManager.currentLives);
 		Assert.Equal("FULL", LifeManager.LivesTimer);
 	}

@@ -100,7 +100,7 @@ namespace UnityEngine {
 				script.started = true;
 				Call(script, "Start", null, out _);
 			}
-			foreach (MonoBehaviour script in Scripts().Where(s => s.started && s))
+			foreach (MonoBehaviour script in Scripts().Where(s => s.started))
 				Call(script, "Update", null, out _);
 			foreach (Routine routine in routines.ToList())
 				if (routines.Contains(routine) && routine.owner && routine.yieldedInFrame < frameCount && Clock >= routine.resumeAt - 1e-6)

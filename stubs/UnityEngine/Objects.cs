@@ -109,7 +109,7 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	/// <summary>Position and scale in a hierarchy; no rotation.</summary>
+	/// <summary>Position in a hierarchy; the scale is kept but not passed on to children; no rotation.</summary>
 	public class Transform : Component {
 		Transform parentTransform;
 		List<Transform> children = new List<Transform>();
