@@ -59,7 +59,7 @@ public static class Program {
 				Engine.Frame();
 				break;
 			case "wait":
-				for (float t = 0; t < Number(1) - Engine.frameTime / 2; t += Engine.frameTime)
+				for (int frame = (int)Math.Round(Number(1) / Engine.frameTime); frame > 0; frame--)
 					Engine.Frame();
 				break;
 			case "pause":
