@@ -211,7 +211,7 @@ public class LevelManager : MonoBehaviour {
 		lifeManager.parent = GameObject.Find("HolderButtonBack").transform;
 		lifeManager.localPosition = new Vector3(5.8f,GameObject.Find("CoinsBar").transform.localPosition.y,0);
 		
-		xDist = 0; xDistFactor = 0;
+		xDist = maxXPos-minXPos; xDistFactor = 1/xDist;
 		if(!swipeCtrl) { swipeCtrl=gameObject.AddComponent<SwipeLevels>(); }
 		swipeCtrl.skipAutoSetup = true;
 		swipeCtrl.clickEdgeToSwitch=false;

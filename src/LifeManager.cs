@@ -103,7 +103,7 @@ public class LifeManager : MonoBehaviour {
 
 			// The pause moment is stored as a TimeSpan string so it can be read back with TryParse
 			// on resume.
-			t1 = new TimeSpan(DateTime.Now.Day,DateTime.Now.Hour,DateTime.Now.Minute, DateTime.Now.Second);
+			t1 = new TimeSpan(DateTime.Now.Ticks);
 
 			Debug.Log("pauzirano u: "+t1.ToString());
 			pauziraneSekunde = DateTime.Now.Second;
@@ -112,7 +112,7 @@ public class LifeManager : MonoBehaviour {
 			PlayerPrefs.Save();
 		}else{
 			// Vreme u trenutku kada se vraca
-			t2 = new TimeSpan(DateTime.Now.Day,DateTime.Now.Hour,DateTime.Now.Minute, DateTime.Now.Second);
+			t2 = new TimeSpan(DateTime.Now.Ticks);
 			
 			if(PlayerPrefs.HasKey("pausedTime")){
 				TimeSpan.TryParse(PlayerPrefs.GetString("pausedTime"), out t1);
@@ -150,9 +150,11 @@ public class LifeManager : MonoBehaviour {
 					minutes = minutes - pausedMinutes;
 				}else{
 					
-					pausedMinutes = requiredMinutes-1 - pausedMinutes%requiredMinutes;
-					minutes = pausedMinutes - minutes;	
+					currentLives++;
+					minutes = requiredMinutes + minutes - pausedMinutes;	
 				}	
+				// A timer that runs out adds a life, which the clamp above has not seen.
+				currentLives = Mathf.Clamp(currentLives, 0, 10);
 			}
 			else{
 				// Without a stored pause time, no time is credited.

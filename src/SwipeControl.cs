@@ -350,7 +350,7 @@ public class SwipeControl : MonoBehaviour {
 						mouseStartArea = 0;
 					}
 					// push in array thingy
-					for(int i = 1; i < prevSmoothValue.Length; i++) {
+					for(int i = prevSmoothValue.Length - 1; i > 0; i--) {
 						prevSmoothValue[i] = prevSmoothValue[i - 1];
 					}
 					prevSmoothValue[0] = smoothValue;

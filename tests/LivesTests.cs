@@ -23,6 +23,13 @@ public class LivesTests : GameTest {
 		Program.Run("pause 2830");
 		Assert.Equal(5, LifeManager.currentLives);
 		Assert.Contains(LifeManager.LivesTimer, new[] { "12:48", "12:49", "12:50" });
+		// Longer than the timer's minutes: a life, and the timer goes round.
+		Program.Run("pause 900");
+		Assert.Equal(6, LifeManager.currentLives);
+		Assert.StartsWith("17:", LifeManager.LivesTimer);
+		LifeManager.currentLives = 9;
+		Program.Run("pause 2280");
+		Assert.Equal(10, LifeManager.currentLives);
 	}
 
 	[Fact]

@@ -42,7 +42,7 @@ public class WorldMapTests : GameTest {
 	}
 
 	[Theory]
-	[InlineData("drag 900 360 500 360", "1")]
+	[InlineData("drag 800 360 500 360", "1")]
 	[InlineData("drag 600 360 570 360", "0")]
 	public void OnlyALongDragSnapsToAnotherWorld(string drag, string centred) {
 		Program.Boot();
