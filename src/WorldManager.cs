@@ -227,7 +227,7 @@ public class WorldManager : MonoBehaviour {
 				// will play "NewWorld".
 				Animation animation = obj[StagesParser.currSetIndex].GetChild(0).animation;
 			
- 				StartCoroutine(PlayAndWaitForAnimation1(animation, worldInd, "NewWorld", false, -1));
+ 				StartCoroutine(PlayAndWaitForAnimation(animation, worldInd, "NewWorld", false, -1));
 			}
 			
 			
@@ -260,7 +260,7 @@ public class WorldManager : MonoBehaviour {
 		SwipeControl.lockControls = false;
 	}
 	
-	IEnumerator PlayAndWaitForAnimation1(Animation animation, int objIndex, string animationToPlay, bool loadAnotherScene, int indexOfSceneToLoad)
+	IEnumerator PlayAndWaitForAnimation(Animation animation, int objIndex, string animationToPlay, bool loadAnotherScene, int indexOfSceneToLoad)
 	{
 		do
 		{
