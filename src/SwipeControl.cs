@@ -276,11 +276,11 @@ public class SwipeControl : MonoBehaviour {
 
                                         } else if ((clickedOnObj.name.Equals("1") && currentValue == 1) || (clickedOnObj.name.Equals("2") && currentValue == 2) || (clickedOnObj.name.Equals("3") && currentValue == 3) || (clickedOnObj.name.Equals("4") && currentValue == 4) || (clickedOnObj.name.Equals("5") && currentValue == 5) || (clickedOnObj.name.Equals("6") && currentValue == 6) || (clickedOnObj.name.Equals("7") && currentValue == 7) || (clickedOnObj.name.Equals("8") && currentValue == 8) || (clickedOnObj.name.Equals("9") && currentValue == 9)) {
 
-                                            string wordToFocus = clickedOnObj.name;
+                                            string worldToFocus = clickedOnObj.name;
                                             int indexOfWorldToFocus;
                                             // The object name is the world index, so "3" focuses
                                             // SetsInGame[3]; this index must be below totalSets.
-                                            int.TryParse(wordToFocus, out indexOfWorldToFocus);
+                                            int.TryParse(worldToFocus, out indexOfWorldToFocus);
 
                                             int starsNeededForThisWorldIndex = 0;
 
@@ -293,7 +293,7 @@ public class SwipeControl : MonoBehaviour {
 
 
 
-                                                GameObject.Find(wordToFocus).transform.GetChild(0).animation.Play("ClosedWorld");
+                                                GameObject.Find(worldToFocus).transform.GetChild(0).animation.Play("ClosedWorld");
                                                 if (PlaySounds.soundOn) {
                                                     PlaySounds.Play_Button_LockedLevel_Click();
                                                 }
