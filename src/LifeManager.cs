@@ -83,8 +83,6 @@ public class LifeManager : MonoBehaviour {
 		if(focusStatus){
 			// Dobijamo tren vreme kada se upari
 			dateTimePauziran = DateTime.Now; 
-			string patternPauzirano ="mm:ss";
-			string DT_dateParsePauziran = dateTimePauziran.ToString(patternPauzirano);
 			
 			// Prebacujemo mm:ss u date
 			DateTime.TryParseExact(LivesTimer, pattern, CultureInfo.CurrentCulture, DateTimeStyles.None, out dateTime);
